@@ -46,8 +46,6 @@ namespace UnityEngine
 			EngineLoop.objects.Add (this);
 		}
 
-		public bool activeSelf { get { return _activeSelf; } }
-
 		public bool activeInHierarchy {
 			get { return _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
@@ -277,11 +275,6 @@ namespace UnityEngine
 		public static Vector3 operator - (Vector3 a, Vector3 b)
 		{
 			return new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z);
-		}
-
-		public override string ToString ()
-		{
-			return string.Format (CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
 		}
 	}
 
