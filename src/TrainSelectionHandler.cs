@@ -248,7 +248,7 @@ public class TrainSelectionHandler : MonoBehaviour {
 				SoundController.Instance.OnButtonClick();
 				_sharepop.gameObject.SetActive(false);
 				_UnlockPopUp.gameObject.SetActive(true);
-				for(int i=0;i<btnsShare.Length-1;i++)
+				for(int i=0;i<btnsShare.Length;i++)
 				{
 					btnsShare[i].interactable=false;
 					_trainselectionpage.SetActive(true);

@@ -241,6 +241,7 @@ public class TrainSelectionTests {
 		Assert.False (TrainSelectionScene.IsOpen (scene.sharePopup));
 		Assert.False (TrainSelectionScene.IsOpen (scene.unlockPopup));
 		Assert.True (TrainSelectionScene.IsOpen (scene.trainPage));
+		Assert.All (handler.btnsShare, button => Assert.False (button.interactable));
 		Assert.Equal ("777", scene.coins.text);
 		Assert.Equal (eMENU_STATE.TrainSelection, GlobalVariables.mMenuState);
 
