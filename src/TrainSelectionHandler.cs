@@ -244,7 +244,7 @@ public class TrainSelectionHandler : MonoBehaviour {
 			break;
 		case eMENU_STATE.Sharepop:
 			if (_btnName == "closeShare") {
-				_tAvaliableCoinCount.text = PlayerPrefs.GetInt ("CoinsHave").ToString ();
+				_tAvaliableCoinCount.text = PlayerPrefs.GetInt (GlobalVariables.sTotalCoinsAvaliable).ToString ();
 				SoundController.Instance.OnButtonClick();
 				_sharepop.gameObject.SetActive(false);
 				_UnlockPopUp.gameObject.SetActive(true);
