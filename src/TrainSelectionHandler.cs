@@ -23,7 +23,7 @@ public class TrainSelectionHandler : MonoBehaviour {
 	private string[] Train_names=new string[] {"lancemanScot","trainsRiviera","middingtonRail","tinnymanFlight","ornishScot","cathredalFlyer","doresetBelle","jetsetterDream","highlandTrack","lancastrianTrotdoresetBelle"};
 	private string[] Train_ptype=new string[] {"coal","steam","coal","steam","electric","SOLAR","electric","solar","electric","steam"};
 	private string[] Train_Guage=new string[] {"1800MM","1970MM","1625MM","1762MM","1824MM","1400MM","1600MM","1700MM","1865MM","1926MM"};
-	private string[] Train_pOut = new string[10]{"750","820","910","980","1050","1110","1200","1510","1715","1900"};
+	private string[] Train_pOut = new string[] {"750","820","910","980","1050","1110","1200","1510","1715","1900"};
 	public bool mb_IsCameraRotationEnable;
 	/// <summary>
 	/// Next sets this to -1 and Prev sets it to 1, so i_CurrentTrainSelected + multiplyVal always
@@ -137,8 +137,8 @@ public class TrainSelectionHandler : MonoBehaviour {
 	Text _AllTrainsText;
 	void DisablePages(bool trainsele=false,bool Shoppage=false)
 	{
-	  _trainselectionpage.gameObject.SetActive(trainsele);
-		_Shoppage.gameObject.SetActive(Shoppage);
+	  _trainselectionpage.SetActive(trainsele);
+		_Shoppage.SetActive(Shoppage);
 	}
 
 	void CheckForAchievements ()
@@ -267,13 +267,13 @@ public class TrainSelectionHandler : MonoBehaviour {
 				SoundController.Instance.OnButtonClick();
 				// -732 and 254 are the local x positions of the two store pages. 254 matches the
 				// reset in OnShopClick.
-				iTween.MoveTo(contentViewer.gameObject,iTween.Hash("x",-732,"islocal",true));
+				iTween.MoveTo(contentViewer,iTween.Hash("x",-732,"islocal",true));
 				prev_btn.SetActive(true);
 				Next_btn.SetActive(false);
 				
 			} else if (_btnName == "PrevStore") {
 				SoundController.Instance.OnButtonClick();
-				iTween.MoveTo(contentViewer.gameObject,iTween.Hash("x",254,"islocal",true));
+				iTween.MoveTo(contentViewer,iTween.Hash("x",254,"islocal",true));
 				Next_btn.SetActive(true);
 				prev_btn.SetActive(false);
 				
@@ -729,7 +729,7 @@ public class TrainSelectionHandler : MonoBehaviour {
 			default:
 				break;
 			}
-			_tTrainCost.text = "" + s;
+			_tTrainCost.text = s;
 		}
 		
 		Debug.Log("train id "+trainID);
@@ -739,9 +739,9 @@ public class TrainSelectionHandler : MonoBehaviour {
 			Train_name_txt.GetComponent<UITextObserver>().key=Train_names[trainID-1];
 				Train_name_txt.GetComponent<UITextObserver>().OnLanguageChanged(LanguageHandler.GetCurrentLanguageText(Train_names[trainID-1]));
 				}
-		Train_pType_txt.text ="" +Train_ptype[trainID-1];
-		Train_Guage_txt.text ="" +Train_Guage[trainID-1];
-		Train_pOut_txt.text ="" +Train_pOut[trainID-1]+"KW";
+		Train_pType_txt.text =Train_ptype[trainID-1];
+		Train_Guage_txt.text =Train_Guage[trainID-1];
+		Train_pOut_txt.text =Train_pOut[trainID-1]+"KW";
 		
 		
 		// The unlock-all button is hidden once every train counts as unlocked. It is never
