@@ -43,7 +43,7 @@ public static class GlobalVariables {
 	public static int iTrain10Cost = 150000;
 
 	public static string sSceneToBeLoaded;
-	// Parked at LevelSelection until the train page has shown and ChnageState opens input.
+	// Parked at LevelSelection until the train page has shown and ChangeState opens input.
 	public static eMENU_STATE mMenuState = eMENU_STATE.LevelSelection;
 	public static eCURRENT_SCENE mCurrentScene = eCURRENT_SCENE.TrainSelection;
 }

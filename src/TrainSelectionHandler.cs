@@ -172,7 +172,7 @@ public class TrainSelectionHandler : MonoBehaviour {
 						return;
 		Debug.Log (_btnName+" mstate : "+GlobalVariables.mMenuState);
 		// Each menu state only accepts its own buttons. Transitions park mMenuState at
-		// LevelSelection, which has no case here, so clicks are ignored until ChnageState restores
+		// LevelSelection, which has no case here, so clicks are ignored until ChangeState restores
 		// _state after the animation.
 		switch (GlobalVariables.mMenuState) {
 		case eMENU_STATE.TrainSelection: 
@@ -180,7 +180,7 @@ public class TrainSelectionHandler : MonoBehaviour {
 			    SoundController.Instance.OnButtonClick();
 				// The state leaves TrainSelection here so that repeated taps during the train swap
 				// do nothing. It comes back through trainSelectionUIVisibility(true) and then
-				// ChnageState.
+				// ChangeState.
 				GlobalVariables.mMenuState = eMENU_STATE.LevelSelection;
 				FadeOut();
 
@@ -416,7 +416,7 @@ public class TrainSelectionHandler : MonoBehaviour {
 			_TrainSelectionUI.CallAllAnims ();
 			_state = eMENU_STATE.TrainSelection;
 			// TrainSelection input resumes 0.75 s after the show animation starts.
-			Invoke("ChnageState", .75f);
+			Invoke("ChangeState", .75f);
 		} else {	
 			_TrainSelectionUI.ReverseAll ();
 		}
@@ -478,7 +478,7 @@ public class TrainSelectionHandler : MonoBehaviour {
 		trainSelectionUIVisibility (true);
 	}
 
-	void setRotationBaseToTrainProperExitAniamtion ()
+	void setRotationBaseToTrainProperExitAnimation ()
 	{
 		// Base rotation is stopped first so the tween can turn the base to the outgoing train's
 		// angle without fighting the spin.
@@ -805,7 +805,7 @@ public class TrainSelectionHandler : MonoBehaviour {
 		
 		// The store scroll always reopens on the first page, matching the PrevStore position.
 		_scrollContent.anchoredPosition = new Vector2 (254, _scrollContent.anchoredPosition.y);
-		// Input is blocked until SetShopSelectionAfterDelay and ChnageState switch to Store, 1.5 s
+		// Input is blocked until SetShopSelectionAfterDelay and ChangeState switch to Store, 1.5 s
 		// in total.
 		GlobalVariables.mMenuState = eMENU_STATE.LevelSelection;
 		_TrainSelectionUI.ReverseAll ();
@@ -819,13 +819,13 @@ public class TrainSelectionHandler : MonoBehaviour {
 	{
 		_ShopPage.CallAllAnims ();
 		_state = eMENU_STATE.Store;
-		Invoke ("ChnageState", 1f);
+		Invoke ("ChangeState", 1f);
 	}
 	
 	/// <summary>
 	/// This applies the state queued in _state once the current animation delay has passed.
 	/// </summary>
-	void ChnageState ()
+	void ChangeState ()
 	{
 		GlobalVariables.mMenuState = _state;
 	}
@@ -843,7 +843,7 @@ public class TrainSelectionHandler : MonoBehaviour {
 		_state = eMENU_STATE.TrainSelection;
 		
 		_TrainSelectionUI.CallAllAnims ();
-		Invoke ("ChnageState", 1f);
+		Invoke ("ChangeState", 1f);
 	}
 	
 	void CheckForUnlockPopUp ()
@@ -875,7 +875,7 @@ public class TrainSelectionHandler : MonoBehaviour {
 		_state = eMENU_STATE.UnlockTrainsPopUp;
 		_UnlockPopUp.gameObject.SetActive (true);
 		_UnlockPopUp.CallAllAnims ();
-		Invoke ("ChnageState", 1f);
+		Invoke ("ChangeState", 1f);
 	}
 	
 	void CloseUnlockTrainPopUp ()
